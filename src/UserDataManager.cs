@@ -105,3 +105,207 @@ public class UserEtcInfo
     public int lastLoginDay;        // 가장 최근 로긴 날짜
     public int loginDay;            // 로긴 카운트
 }
+
+/// <summary>
+/// The user's data, kept in one JSON save file in Application.persistentDataPath. Every change is
+/// saved at once.
+/// </summary>
+public class UserDataManager : Immortal<UserDataManager>
+{
+    [Serializable]
+    class SaveData
+    {
+        public UserData userData;
+        public UserEtcInfo etcInfo;
+    }
+
+    UserData userData = new UserData();
+    UserEtcInfo etcInfo = new UserEtcInfo();
+
+    string SavePath => System.IO.Path.Combine(Application.persistentDataPath, "UserData.json");
+
+    /// <summary>
+    /// Loads the save file; a new user gets a new key and the characters open at grade 1. Each
+    /// start on a new day adds one login day.
+    /// </summary>
+    public void Load()
+    {
+        if (System.IO.File.Exists(SavePath))
+        {
+            SaveData save = JsonUtility.FromJson<SaveData>(System.IO.File.ReadAllText(SavePath));
+            userData = save.userData;
+            etcInfo = save.etcInfo;
+        }
+        else
+        {
+            userData = new UserData();
+            etcInfo = new UserEtcInfo();
+            userData.UserKey = Guid.NewGuid().ToString("N");
+            foreach (int characterNo in GetLvUpUnlockCharacter())
+                AddNewCharacter(characterNo);
+        }
+
+        int today = (int)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays;
+        if (etcInfo.lastLoginDay != today)
+        {
+            etcInfo.lastLoginDay = today;
+            etcInfo.loginDay++;
+        }
+        Save();
+    }
+
+    void Save()
+    {
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        SaveData save = new SaveData();
+        save.userData = userData;
+        save.etcInfo = etcInfo;
+        System.IO.File.WriteAllText(SavePath, JsonUtility.ToJson(save, true));
+    }
+
+    public string GetUserKey() { return userData.UserKey; }
+    public string GetNickName() { return userData.nickName; }
+    public int GetGrade() { return userData.grade; }
+    public int GetExp() { return userData.exp; }
+    public int GetLoginDay() { return etcInfo.loginDay; }
+    public int GetChestStep() { return userData.chestOpenStep; }
+
+    /// <summary>
+    /// In TimeManager.GetCurrentTime's unit, minutes.
+    /// </summary>
+    public int GetChestOpenTime() { return userData.chestOpenRemainTime; }
+
+    public int GetGold()
+    {
+        int gold = 0;
+        foreach (UserDataInt one in userData.goldList)
+            gold += one.value;
+        return gold;
+    }
+
+    public int GetGem()
+    {
+        int gem = 0;
+        foreach (UserDataInt one in userData.gemList)
+            gem += one.value;
+        return gem;
+    }
+
+    public void AddGold(int amount)
+    {
+        UserDataInt gold = new UserDataInt();
+        gold.value = amount;
+        userData.goldList.Add(gold);
+        Save();
+    }
+
+    public void UseGold(int amount)
+    {
+        AddGold(-amount);
+    }
+
+    public List<int> GetUserCharacterNoList()
+    {
+        List<int> list = new List<int>();
+        foreach (UserCharacterInfo one in userData.characterList)
+            list.Add(one.characterNo);
+        return list;
+    }
+
+    public UserCharacterInfo GetCharacterInfo(int characterNo)
+    {
+        return userData.characterList.Find(one => one.characterNo == characterNo);
+    }
+
+    public void AddNewCharacter(int characterNo)
+    {
+        if (GetCharacterInfo(characterNo) != null)
+            return;
+        UserCharacterInfo info = new UserCharacterInfo();
+        info.characterNo = characterNo;
+        info.lv = 1;
+        userData.characterList.Add(info);
+        Save();
+    }
+
+    public void AddCharacterCardAmount(int characterNo, int amount)
+    {
+        UserCharacterInfo info = GetCharacterInfo(characterNo);
+        if (info == null)
+            return;
+        info.amount += amount;
+        Save();
+    }
+
+    public void SetCharacterLv(int characterNo, int lv)
+    {
+        UserCharacterInfo info = GetCharacterInfo(characterNo);
+        if (info == null)
+            return;
+        info.lv = lv;
+        Save();
+    }
+
+    public void UpdateEnemyIndex(int index)
+    {
+        etcInfo.enemyIndex = index;
+        Save();
+    }
+
+    public UserCharacterShowAdsInfo GetCharacterShowAdsInfo(int characterNo)
+    {
+        return userData.characterShowAdsList.Find(one => one.characterNo == characterNo);
+    }
+
+    public int GetCharacterShowAdsCount(int characterNo)
+    {
+        UserCharacterShowAdsInfo info = GetCharacterShowAdsInfo(characterNo);
+        return info != null ? info.count : 0;
+    }
+
+    public void AddCharacterShowAdsAmount(int characterNo)
+    {
+        UserCharacterShowAdsInfo info = GetCharacterShowAdsInfo(characterNo);
+        if (info == null)
+        {
+            info = new UserCharacterShowAdsInfo();
+            info.characterNo = characterNo;
+            userData.characterShowAdsList.Add(info);
+        }
+        info.count++;
+        Save();
+    }
+
+    /// <summary>
+    /// The default characters open at the user's grade that the user does not own yet.
+    /// </summary>
+    public List<int> GetLvUpUnlockCharacter()
+    {
+        List<int> list = new List<int>();
+        foreach (var one in Singleton<TableManager>.instance.CharacterList)
+        {
+            if (one.Value.isDefault == 1 && one.Value.UnlockLv <= userData.grade && GetCharacterInfo(one.Key) == null)
+                list.Add(one.Key);
+        }
+        return list;
+    }
+
+    public int GetShopCardState(int cardNo)
+    {
+        UserShopCardInfo info = userData.shopCardList.Find(one => one.cardNo == cardNo);
+        return info != null ? info.state : 0;
+    }
+
+    public void SetShopCardState(int cardNo, int state)
+    {
+        UserShopCardInfo info = userData.shopCardList.Find(one => one.cardNo == cardNo);
+        if (info == null)
+        {
+            info = new UserShopCardInfo();
+            info.cardNo = cardNo;
+            userData.shopCardList.Add(info);
+        }
+        info.state = state;
+        Save();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A character in a match; the AI actions hold it.
+/// </summary>
+public class PlayCharacter : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIConfig : MonoBehaviourSingleton<UIConfig>
+{
+	public Sprite goldIcon;
+}
