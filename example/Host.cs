@@ -77,7 +77,7 @@ public static class Host
     {
         var select = Popup<UIPopupCharacterSelect>(manager, "Pop_CharacterSelect");
         select.gameObject.AddComponent<ScrollRect>();
-        Template<UIScrollItem_Character>(select);
+        Nest(Template<UIScrollItem_Character>(select), "wait", "waitTime");
         Nest(select, "buttonBuy", "buttonBuyIcon", "buttonBuyText");
         Nest(select, "buttonBuyDisable", "buttonBuyDisableIcon", "buttonBuyDisableText");
         Nest(select, "buttonUpgrade", "upgradePrice");
@@ -109,7 +109,7 @@ public static class Host
         Child(Field(chestOpen, "item"), "goods");
         var card = Template<UIScrollItem_CardShopItem>(Popup<UIPopup_ShopCard>(manager, "Popup_ShopCard"));
         Nest(card, "buttonBuy", "buyPrice", "buyPriceIcon");
-        Add(Field(card, "character"), typeof(UIScrollItem_Character));
+        Nest((Component)Add(Field(card, "character"), typeof(UIScrollItem_Character)), "wait", "waitTime");
         Popup<UIPopup_GetCharacter>(manager, "Popup_GetCharacter");
         Popup<UIPopup_Setting>(manager, "Popup_Setting");
         Rows(Popup<UIPopup_Shop>(manager, "Popup_Shop"), "name", "amount", "bonus", "price");

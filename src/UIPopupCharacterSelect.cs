@@ -456,9 +456,9 @@ public class UIPopupCharacterSelect : UIPopup
 								SetCharacterUpgradeInfo(selectNo);
 							}));
 
-							// userCharacterInfo.lv is read after SetCharacterLv, so this assumes
-							// the object still holds the old level.
-							MonoBehaviourSingleton<FireBaseHighscore>.instance.LogEvent("UpgradeCharacter_" + selectNo.ToString() + "_" + (userCharacterInfo.lv + 1).ToString());
+							// userCharacterInfo is the stored entry, so after SetCharacterLv it holds the
+							// new level.
+							MonoBehaviourSingleton<FireBaseHighscore>.instance.LogEvent("UpgradeCharacter_" + selectNo.ToString() + "_" + userCharacterInfo.lv.ToString());
 						}
 					}
 				}

@@ -37,6 +37,7 @@ public class UIScrollItem_Character : MonoBehaviour
 		slotIndex = slot;
 		characterNo = info.No;
 		characterName.text = info.Name;
+		SetSelect(false);
 	}
 
 	public void RefreshItem(int popupType)
