@@ -464,13 +464,11 @@ public class UIPopupGameResult : UIPopup
 	{
 		int addAmount = 0;
 		int cardAmount = 1;
-		// The check above 50 runs after the one above 100 and overwrites it, so the largest step
-		// ever used is 5.
 		if (resultInfo.gem > 100)
 		{
 			cardAmount = 10;
 		}
-		if (resultInfo.gem > 50)
+		else if (resultInfo.gem > 50)
 		{
 			cardAmount = 5;
 		}

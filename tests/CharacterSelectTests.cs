@@ -56,7 +56,10 @@ public class CharacterSelectTests : Scene
     {
         Start(Save(400, "{\"characterNo\":1,\"lv\":1,\"amount\":7}"));
         Run("UIPopupManager OpenPopup_CharacterSelect 0");
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
         Run(Popup + " OnUpgrade");
+        Assert.Contains("UpgradeCharacter_1_2", log.ToString());
         Assert.Equal(2, User.GetCharacterInfo(1).lv);
         Assert.Equal(5, User.GetCharacterInfo(1).amount);
         Assert.Equal(300, User.GetGold());
