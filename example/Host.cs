@@ -286,12 +286,12 @@ public static class Host
         foreach (object target in targets)
         {
             MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName &&
-                m.GetParameters().Length >= args.Count && m.GetParameters().Count(p => !p.IsOptional) <= args.Count);
+                m.GetParameters().Length >= args.Count && m.GetParameters().Count(p => !p.IsOptional && !IsCallback(p.ParameterType)) <= args.Count);
             PropertyInfo property = target.GetType().GetProperty(methodName);
             if (method == null && property == null)
                 continue;
             object result = method == null ? property.GetValue(target)
-                : method.Invoke(target, method.GetParameters().Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray());
+                : method.Invoke(target, method.GetParameters().Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : IsCallback(p.ParameterType) ? Callback(p.ParameterType) : p.DefaultValue).ToArray());
             if (method != null && method.ReturnType == typeof(void))
                 return "";
             return (result is UnityEngine.Object o ? o.name : result == null ? "null" : JsonUtility.ToJson(result)) + "\n";
@@ -303,12 +303,12 @@ public static class Host
     {
         if (type.IsEnum)
             return Enum.Parse(type, arg);
-        if (typeof(Delegate).IsAssignableFrom(type))
-            return Callback(type);
         if (type == typeof(string) || type.IsPrimitive)
             return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
         return typeof(JsonUtility).GetMethod("FromJson").MakeGenericMethod(type).Invoke(null, new object[] { arg });
     }
+
+    static bool IsCallback(Type type) => typeof(Delegate).IsAssignableFrom(type);
 
     /// <summary>A callback that prints what it is handed, for methods that take one.</summary>
     static Delegate Callback(Type type)

@@ -22,7 +22,9 @@ public class UIPopup_ChestOpen : UIPopup
 			newItem.transform.SetParent(contentsParent.transform);
 			newItem.SetActive(true);
 			itemList.Add(newItem);
-			goodsList.Add(MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(newItem.transform.Find("goods").gameObject, info.goods));
+			GameObject goods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(newItem.transform.Find("goods").gameObject, info.goods);
+			goods.SetActive(true);
+			goodsList.Add(goods);
 			newItem.transform.Find("amount").GetComponent<Text>().text = "x" + info.Amount;
 
 			if (info.ItemType == GameObjectType.gold)
