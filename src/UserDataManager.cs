@@ -115,8 +115,8 @@ public class UserDataManager : Immortal<UserDataManager>
     [Serializable]
     class SaveData
     {
-        public UserData userData;
-        public UserEtcInfo etcInfo;
+        public UserData userData = new UserData();
+        public UserEtcInfo etcInfo = new UserEtcInfo();
     }
 
     UserData userData = new UserData();

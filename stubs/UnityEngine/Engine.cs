@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static readonly string[] builtInLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static readonly string[] builtInLayers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(builtInLayers, layerName);
     }
