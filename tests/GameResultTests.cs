@@ -73,7 +73,7 @@ public class GameResultTests : Scene
         Run("wait 2.4");
         Assert.Equal("160/20", Text(Popup + "/ChestBox/gemAmount"));
         Assert.False(Active(Popup + "/buttonExit"));
-        Run("wait 2");
+        Run("wait 1.8");
         Assert.True(Host.Find(Popup + "/ChestBox").GetComponent<UnityEngine.Animation>().IsPlaying("UI_Chest_Result_DisAppear_01"));
         Assert.True(Active(Popup + "/buttonExit"));
     }
