@@ -39,11 +39,12 @@ public static class Host
 
         foreach (Type type in new[] { typeof(UIMessageProcess), typeof(CSVReader), typeof(UserDataManager), typeof(TimeManager),
             typeof(GameObjectPool), typeof(GamePlayManager), typeof(AdManager), typeof(BannerManager), typeof(FireBaseHighscore),
-            typeof(MegacoolHighscore), typeof(RankDataManager), typeof(UIConfig), typeof(GameManager), typeof(SoundManager) })
+            typeof(MegacoolHighscore), typeof(RankDataManager), typeof(UIConfig), typeof(GameManager) })
             Root(type);
 
         SetField(Root(typeof(GamePlayConfig)), "rankPoint", new[] { Reward(100, 50, 30), Reward(60, 30, 20), Reward(30, 20, 10) });
-        SetField(FindObjectOfType<SoundManager>(), "effectSource", new[] { Child(FindObjectOfType<SoundManager>().gameObject, "effect0").AddComponent<AudioSource>() });
+        var sound = Root(typeof(SoundManager));
+        SetField(sound, "effectSource", new[] { Child(sound.gameObject, "effect0").AddComponent<AudioSource>() });
 
         var characterList = Root(typeof(CharacterList));
         var models = new List<GameObject>();
@@ -119,8 +120,6 @@ public static class Host
 
     static GamePlayConfig.GameRewardInfo Reward(int gold, int exp, int rankPoint) =>
         new GamePlayConfig.GameRewardInfo { rewardGold = gold, rewardExp = exp, rewardRankPoint = rankPoint };
-
-    static T FindObjectOfType<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     static Component Root(Type type)
     {
