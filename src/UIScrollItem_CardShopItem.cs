@@ -94,6 +94,7 @@ public class UIScrollItem_CardShopItem : MonoBehaviour
 		showAdsFlag = false;
 		// Scale is reset in case an earlier tween or layout left it changed.
 		this.gameObject.transform.localScale = Vector3.one;
+		character.GetComponent<UIScrollItem_Character>().RefreshItem(0);
 		LanguageInfo languageInfo = Singleton<TableManager>.instance.GetLanguageWord(info.Name, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 		if (languageInfo != null)
 		{

@@ -34,14 +34,18 @@ public class ShopTests : Scene
         Run("UIPopupManager ClosePopup");
 
         Run(Cards + "0 OnBuyCard");
+        Run(Cards + "2 OnOpenAdsCard");
         Assert.Equal(50, User.GetGold());
-        Assert.Equal(3, User.GetCharacterInfo(1).amount);
+        Assert.Equal(5, User.GetCharacterInfo(1).amount);
         Run("wait 0.6");
-        Assert.Equal("3/2", Text(Cards + "0/character/amount"));
+        Assert.Equal("5/2", Text(Cards + "0/character/amount"));
         Assert.True(Active(Cards + "0/buttonDisable"));
 
         Run("UIPopupManager ClosePopup");
+        Run("UIPopupManager OpenPopup_ChestOpen {\"list\":[{\"ItemType\":0,\"Item\":1,\"Amount\":4,\"goods\":\"Goods_Card\"}]}");
+        Run("UIPopupManager ClosePopup true");
         Run("UIPopupManager OpenPopup_ShopCard");
+        Assert.Equal("9/2", Text(Cards + "0/character/amount"));
         Assert.True(Active(Cards + "0/buttonDisable"));
         Assert.False(Active(Cards + "0/buttonBuy"));
     }
