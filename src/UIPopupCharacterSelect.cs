@@ -471,6 +471,7 @@ public class UIPopupCharacterSelect : UIPopup
 		MonoBehaviourSingleton<SoundManager>.instance.PlayButtonClick();
 
 		int selectNo = GetSelectCharacterNo();
+		int selectIndex = GetCurrentSelectSlotIndex();
 		if(selectNo > -1)
 		{
 			MonoBehaviourSingleton<FireBaseHighscore>.instance.LogEvent("Ads_CharacterStart");
@@ -492,10 +493,7 @@ public class UIPopupCharacterSelect : UIPopup
 						// and 2/3.
 						if(currentCount >= data.Price)
 						{
-							// The item is resolved through selectItem when the callback runs,
-							// which may differ from selectNo if the selection changed while the ad
-							// was playing.
-							UnlockCharacter(selectItem.GetComponent<UIScrollItem_Character>().GetSlotIndex());
+							UnlockCharacter(selectIndex);
 						}
 						else
 						{
@@ -766,13 +764,15 @@ public class UIPopupCharacterSelect : UIPopup
 	}
 
 	/// <summary>
-	/// Returns 0 for every pair except selectable before unselectable, so this is not a consistent
-	/// comparison. List.Sort is not stable, so the order among equal items is not guaranteed.
+	/// Puts selectable characters first. List.Sort is not stable, so the order among equal items is
+	/// not guaranteed.
 	/// </summary>
 	int SortByEnable(UIScrollItem_Character a, UIScrollItem_Character b)
 	{
 		if(a.IsSelectable() == true && b.IsSelectable() == false)
 			return -1;
+		if(a.IsSelectable() == false && b.IsSelectable() == true)
+			return 1;
 		return 0;
 	}
 

@@ -175,6 +175,7 @@ public class UIPopupGameResult : UIPopup
 		if (MonoBehaviourSingleton<MegacoolHighscore>.instance.IsReady() == true && info.recording == true)
 		{
 			recordingFlag = true;
+			ShareUI.SetActive(true);
 		}
 		else
 		{

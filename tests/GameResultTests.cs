@@ -113,5 +113,10 @@ public class GameResultTests : Scene
         Assert.Equal("0\n", Run("GamePlayManager GetPlayCharacterNo"));
         Assert.True(Active("UIManager/main"));
         Assert.False(Active("UIManager/popup/PopupBG"));
+
+        MonoBehaviourSingleton<MegacoolHighscore>.instance.ready = true;
+        Run(Result().Replace("\"rankData\"", "\"recording\":true,\"rankData\""));
+        MonoBehaviourSingleton<MegacoolHighscore>.instance.ready = false;
+        Assert.True(Active(Popup + "/ShareUI"));
     }
 }
