@@ -84,7 +84,7 @@ public class UIPopupCharacterSelect : UIPopup
 			int i = 0;
 			foreach(var one in Singleton<TableManager>.instance.CharacterList)
 			{
-				GameObject newItem = (GameObject)Instantiate(item);
+				GameObject newItem = Instantiate(item);
 				newItem.transform.SetParent(contentsParent.transform);
 				newItem.transform.localPosition = Vector3.zero;
 				newItem.transform.localScale = Vector3.one;
@@ -570,8 +570,7 @@ public class UIPopupCharacterSelect : UIPopup
 		int hour = (int)(waitTimesecond / 3600);
 		int minute = (int)(waitTimesecond % 3600 / 60);
 		int second = (int)(waitTimesecond % 60);
-		string remainTimeStr = "";
-		freeRemainTime.text = remainTimeStr + string.Format("{0:D2}", hour) + ":" + string.Format("{0:D2}", minute) + ":" + string.Format("{0:D2}", second);
+		freeRemainTime.text = string.Format("{0:D2}", hour) + ":" + string.Format("{0:D2}", minute) + ":" + string.Format("{0:D2}", second);
 		int currentTime = waitTime;
 		float time = MonoBehaviourSingleton<TimeManager>.instance.GetGameTime();
 		do 
@@ -587,7 +586,7 @@ public class UIPopupCharacterSelect : UIPopup
 				hour = (int)(waitTimesecond / 3600);
 				minute = (int)(waitTimesecond % 3600 / 60);
 				second = (int)(waitTimesecond % 60);
-				freeRemainTime.text = remainTimeStr + string.Format("{0:D2}", hour) + ":" + string.Format("{0:D2}", minute) + ":" + string.Format("{0:D2}", second);
+				freeRemainTime.text = string.Format("{0:D2}", hour) + ":" + string.Format("{0:D2}", minute) + ":" + string.Format("{0:D2}", second);
 			}
 
 			currentTime = (int)waitTimesecond;

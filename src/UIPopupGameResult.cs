@@ -374,8 +374,7 @@ public class UIPopupGameResult : UIPopup
 	/// </summary>
 	public void StartAttach(GameObject target, GameObject item, Action finish)
 	{
-		GameObject Copy;
-		Copy = GameObject.Instantiate(item) as GameObject;
+		GameObject Copy = GameObject.Instantiate(item);
 		// The copy goes under this popup's parent so it is not clipped or hidden along with the
 		// popup.
 		Copy.transform.SetParent(this.gameObject.transform.parent);
@@ -424,7 +423,7 @@ public class UIPopupGameResult : UIPopup
 				ChestBox.GetComponent<Animation>().Play("UI_Chest_Result_Appear_01");
 				// The slider runs from 0 to 100; for example prevGem 30 and needGem 120 gives 25,
 				// capped at 100 once the gems reach or pass the need.
-				float fill = ((float)resultInfo.prevGem / (float)chestTableInfo.needGem) * 100.0f;
+				float fill = ((float)resultInfo.prevGem / chestTableInfo.needGem) * 100.0f;
 				if (fill > 100.0f)
 				{
 					fill = 100.0f;
@@ -507,7 +506,7 @@ public class UIPopupGameResult : UIPopup
 					addAmount = resultInfo.gem;
 				}
 
-				float fill = ((float)(resultInfo.prevGem + addAmount) / (float)needGem) * 100.0f;
+				float fill = ((float)(resultInfo.prevGem + addAmount) / needGem) * 100.0f;
 
 				if (fill > 100.0f)
 				{
