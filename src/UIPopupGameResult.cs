@@ -333,12 +333,12 @@ public class UIPopupGameResult : UIPopup
 								// are added without one.
 								if (unlockCharacterList.Count > 0)
 								{
-									int temp = unlockCharacterList[0];
+									int characterNo = unlockCharacterList[0];
 									unlockCharacterList.RemoveAt(0);
 									// The 3D model is hidden while the character popup is open,
 									// since the model is drawn on top of the UI.
 									characterPos.SetActive(false);
-									MonoBehaviourSingleton<UIManager>.instance.GetPopup.OpenPopup_GetCharacter(temp, (int result) =>
+									MonoBehaviourSingleton<UIManager>.instance.GetPopup.OpenPopup_GetCharacter(characterNo, (int result) =>
 										{
 											characterPos.SetActive(true);
 											ShowRewardBox();
@@ -457,29 +457,29 @@ public class UIPopupGameResult : UIPopup
 	}
 
 	/// <summary>
-	/// Counts the earned gems up in steps of cardAmount, each step taking at least `term` seconds
+	/// Counts the earned gems up in steps of stepAmount, each step taking at least `term` seconds
 	/// of game time, then calls finish with 0.
 	/// </summary>
 	IEnumerator Attach(int needGem, System.Action<int> finish)
 	{
 		int addAmount = 0;
-		int cardAmount = 1;
+		int stepAmount = 1;
 		if (resultInfo.gem > 100)
 		{
-			cardAmount = 10;
+			stepAmount = 10;
 		}
 		else if (resultInfo.gem > 50)
 		{
-			cardAmount = 5;
+			stepAmount = 5;
 		}
 		else if (resultInfo.gem > 10)
 		{
-			cardAmount = 2;
+			stepAmount = 2;
 		}
 		// Integer division: with gem 40 and step 2 this gives 3/20 = 0.15, capped to 0.1 s per
 		// step. If gem divided by step is 0, the float division gives infinity, which the cap also
 		// brings down to 0.1.
-		float term = 3.0f / (resultInfo.gem / cardAmount);
+		float term = 3.0f / (resultInfo.gem / stepAmount);
 		if (term > 0.1f)
 		{
 			term = 0.1f;
@@ -499,7 +499,7 @@ public class UIPopupGameResult : UIPopup
 			if (waitTime > term)
 			{
 				waitTime -= term;
-				addAmount += cardAmount;
+				addAmount += stepAmount;
 				// The last step is clamped so the count stops exactly at the gems earned.
 				if (addAmount > resultInfo.gem)
 				{
